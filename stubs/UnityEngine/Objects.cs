@@ -16,8 +16,8 @@ namespace UnityEngine
 		public GameObject gameObject { get; internal set; }
 		public Transform transform => gameObject.transform;
 		public T GetComponent<T>() where T : Component => gameObject.GetComponent<T>();
-		public Renderer renderer => gameObject.renderer;
-		public Rigidbody rigidbody => gameObject.rigidbody;
+		public Renderer renderer => GetComponent<Renderer>();
+		public Rigidbody rigidbody => GetComponent<Rigidbody>();
 		public Collider collider => GetComponent<Collider>();
 		public Camera camera => GetComponent<Camera>();
 		internal Component Copy( GameObject _to )
