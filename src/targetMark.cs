@@ -109,10 +109,10 @@ public class targetMark : MonoBehaviour
 	
 	void lerpLookRotation( float _dist )	// _dist:目標との距離
 	{
-		// Half the eye separation; with toAngle from Atan2 it converges the cameras toward the
-		// given distance.
+		// Half the eye separation; with toAngle from Atan2, turned to degrees like the euler angle,
+		// it converges the cameras toward the given distance.
 		float camDist = (UICamR.transform.position - UICamL.transform.position).magnitude * 0.5f;	// 左右カメラの位置の中間からのカメラの向き
-		float toAngle = Mathf.Atan2( camDist, _dist );
+		float toAngle = Mathf.Atan2( camDist, _dist ) * Mathf.Rad2Deg;
 		Debug.Log("atan2=" + toAngle);
 		
 		float angle = UICamL.transform.localRotation.eulerAngles.y;

@@ -91,7 +91,7 @@ namespace UnityEngine
 
 	public static class Mathf
 	{
-		internal const float Deg2Rad = (float)System.Math.PI / 180, Rad2Deg = 1 / Deg2Rad;
+		public const float Deg2Rad = (float)System.Math.PI / 180, Rad2Deg = 1 / Deg2Rad;
 		internal static float Clamp01( float _t ) => System.Math.Clamp( _t, 0, 1 );
 		public static float Lerp( float _a, float _b, float _t ) => _a + (_b - _a) * Clamp01( _t );
 		public static float Ceil( float _f ) => (float)System.Math.Ceiling( _f );
