@@ -49,7 +49,7 @@ public class exitChecker : MonoBehaviour
 			mCanvas.enabled = false;
 		}
 		// Shown as whole seconds rounded up, so 9.0 with 0.2 elapsed reads 9.
-		float md = Mathf.Ceil(exitTime - mTimer);
-		numTxt.text = md.ToString();
+		float restTime = Mathf.Ceil(exitTime - mTimer);
+		numTxt.text = restTime.ToString();
 	}
 }
