@@ -78,7 +78,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void Job1_GazeCursorCountsDownThenSendsEveryFrame()
+	public void GazeCursorCountsDownThenSendsEveryFrame()
 	{
 		GameObject cam = Viewer( Vector3.zero, 0.5f );
 		Transform ring = ((targetMark)GameObject.FindObjectsOfType( typeof(targetMark) )[0]).transform.GetChild(0);
@@ -120,7 +120,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void Job2_TitleDriftsAndLoadsShootTarget()
+	public void TitleDriftsAndLoadsShootTarget()
 	{
 		GameObject cam = Viewer( Vector3.zero );
 		GameObject camR = new GameObject( "cameraR" );
@@ -138,7 +138,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void Job3_SubTitleIsSelectableOnlyNearTheCamera()
+	public void SubTitleIsSelectableOnlyNearTheCamera()
 	{
 		GameObject cam = Viewer( Vector3.zero );
 		mySubTitle sub = Item<mySubTitle>( new Vector3( 0, 0, 15 ) );
@@ -152,7 +152,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void Job4_TiltingCountsDownAndExitsOnce()
+	public void TiltingCountsDownAndExitsOnce()
 	{
 		GameObject ui = new GameObject( "exitUI" );
 		Canvas canvas = ui.AddComponent<Canvas>();
@@ -179,7 +179,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void Job5_DiceCubeEpisodeOneRisesToItsHolderAndClears()
+	public void DiceCubeEpisodeOneRisesToItsHolderAndClears()
 	{
 		GameObject cam = Viewer( new Vector3( 0, 1, 0 ) );
 		diceCube cube = Cube( diceCube.MODE.EPISODE_I, Vector3.zero );
@@ -196,7 +196,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void Job6_DiceCubeEpisodeTwoIsPushedAwayThenPulledBack()
+	public void DiceCubeEpisodeTwoIsPushedAwayThenPulledBack()
 	{
 		GameObject cam = Viewer( Vector3.zero );
 		diceCube cube = Cube( diceCube.MODE.EPISODE_II, Vector3.up * -2 );
@@ -211,7 +211,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void Job7_DiceCubeEpisodeThreeLoadsTitleAfterASecondOfUnbrokenGaze()
+	public void DiceCubeEpisodeThreeLoadsTitleAfterASecondOfUnbrokenGaze()
 	{
 		GameObject cam = Viewer( Vector3.up * 2 );
 		diceCube cube = Cube( diceCube.MODE.EPISODE_III, Vector3.zero );
@@ -227,7 +227,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void Job8_OnlyAFastImpactPlaysHitSound()
+	public void OnlyAFastImpactPlaysHitSound()
 	{
 		GameObject floor = new GameObject( "floor" );
 		floor.AddComponent<Collider>().size = new Vector3( 100, 1, 100 );
@@ -242,7 +242,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void Job9_NextSceneLoadsOnlyWhenEveryCubeHasCleared()
+	public void NextSceneLoadsOnlyWhenEveryCubeHasCleared()
 	{
 		GameObject cam = Viewer( new Vector3( 0, 1, -4 ) );
 		diceCube a = Cube( diceCube.MODE.EPISODE_I, new Vector3( -3, 0, 0 ) );
@@ -256,7 +256,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void Job10_RockFieldScattersRocksThatPullTheViewer()
+	public void RockFieldScattersRocksThatPullTheViewer()
 	{
 		GameObject rock = new GameObject( "rock" );
 		rock.AddComponent<Collider>();
@@ -293,7 +293,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void Job11_KeepPosPullsItsOwnOrItsChildsBodyBack()
+	public void KeepPosPullsItsOwnOrItsChildsBodyBack()
 	{
 		Rigidbody own = new GameObject( "own" ).AddComponent<Rigidbody>();
 		own.gameObject.AddComponent<rbKeepPos>();
@@ -311,7 +311,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void Job12_OverheadCameraFollowsAtOneToOne()
+	public void OverheadCameraFollowsAtOneToOne()
 	{
 		GameObject target = new GameObject( "target" );
 		target.transform.position = new Vector3( 1, 2, 3 );
@@ -336,7 +336,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void Job13_CubeTurnsEachFrame()
+	public void CubeTurnsEachFrame()
 	{
 		GameObject cube = new GameObject( "cutCube" );
 		cube.AddComponent<cutCube>();
